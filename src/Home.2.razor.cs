@@ -493,11 +493,17 @@ public partial class Home
     private void ToggleDockOrder()  { DockAppsFirst = !DockAppsFirst; Microsoft.Maui.Storage.Preferences.Default.Set(PrefKeyDockOrder, DockAppsFirst); if (DockAppsFirst) SetDockTab("apps"); else SetDockTab("favorites"); StateHasChanged(); }
     private void SaveDockLimits() { Microsoft.Maui.Storage.Preferences.Default.Set(PrefKeyDockFavLimit, DockFavLimit); Microsoft.Maui.Storage.Preferences.Default.Set(PrefKeyDockAppLimit, DockAppLimit); StateHasChanged(); }
     private void ToggleTicker()     { ShowTicker = !ShowTicker; Microsoft.Maui.Storage.Preferences.Default.Set(PrefKeyShowTicker, ShowTicker); StateHasChanged(); }
+    private void SetDockTab(string tab) => dockTab = tab;
 
     private void MinimizeApp()
     {
         PlayClickSound();
         TryMinimizeCurrentWindow();
+    }
+
+    private static void TryMinimizeCurrentWindow()
+    {
+        try { ShowWindow(Process.GetCurrentProcess().MainWindowHandle, SW_MINIMIZE); } catch { }
     }
 
     private int GridCardSizePx  = 130;
@@ -568,6 +574,20 @@ public partial class Home
     /// "02:05 PM".
     /// </summary>
     private void TickClock() => currentTime = DateTime.Now.ToString("hh:mm tt");
+
+    public void Dispose()
+    {
+        clockTimer?.Stop();
+        clockTimer?.Dispose();
+        _inertiaTimer?.Stop();
+        _inertiaTimer?.Dispose();
+        _dotRef?.Dispose();
+    }
+
+    /// <summary>
+    /// The custom app-data folder, or "" when none is set and the default location applies.
+    /// </summary>
+    private static string ReadConfigTarget() => Microsoft.Maui.Storage.Preferences.Default.Get(PrefKeyAppDataPath, "");
 
     private static async Task<string?> PickFolderAsync()
     {
