@@ -1,0 +1,41 @@
+using Bunit;
+using Microsoft.Extensions.DependencyInjection;
+using SeltaZo.Data;
+using SeltaZo.Services;
+
+// Home's tests share the process's environment, console input and app-data folder.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SeltaZo.Tests;
+
+/// <summary>
+/// Home rendered with the services registered as Program registers them. Picks are answered on
+/// standard input, and app data goes to a fresh folder for each test.
+/// </summary>
+public abstract class HomeTestBase : BunitContext
+{
+    protected readonly string Dir = Directory.CreateTempSubdirectory("seltazo-").FullName;
+
+    protected HomeTestBase()
+    {
+        Environment.SetEnvironmentVariable("XDG_DATA_HOME", Dir);
+        Services.AddSingleton<SteamGridDbClient>();
+        Services.AddSingleton<AppDb>();
+        JSInterop.Mode = JSRuntimeMode.Loose;
+    }
+
+    protected static void Answer(string line) => Console.SetIn(new StringReader(line + "\n"));
+
+    protected string WriteFile(string name, byte[] bytes)
+    {
+        var path = Path.Combine(Dir, name);
+        File.WriteAllBytes(path, bytes);
+        return path;
+    }
+
+    protected override void Dispose(bool disposing)
+    {
+        base.Dispose(disposing);
+        Directory.Delete(Dir, recursive: true);
+    }
+}
