@@ -469,6 +469,33 @@ public partial class Home
         }
     }
 
+    protected override void OnInitialized()
+    {
+        clockTimer = new System.Timers.Timer(1000);
+        clockTimer.Elapsed += (_, _) => InvokeAsync(() => { TickClock(); StateHasChanged(); });
+        clockTimer.Start();
+    }
+
+    protected override async Task OnAfterRenderAsync(bool firstRender)
+    {
+        if (!firstRender) return;
+        _ = CheckForUpdateAsync();
+
+        if (bootHandled) return;
+        bootHandled = true;
+        if (SkipBootEnabled) return;
+        showInitOverlay = true;
+        PlayStartSound();
+        StateHasChanged();
+        await Task.Delay(2000);
+        initFadeOut = true;
+        StateHasChanged();
+        // The fade takes as long as the overlay's CSS transition.
+        await Task.Delay(600);
+        showInitOverlay = false;
+        StateHasChanged();
+    }
+
     private void CloseUpdateModal()
     {
         showUpdateModal = false;

@@ -20,7 +20,8 @@ namespace SeltaZo.Components.Pages
 
         // ── Auto-Update ───────────────────────────────────────────────────────
         private const string CurrentVersion      = "1.0.0";
-        private const string VersionCheckUrl     = "https://updates.example/version.json";
+        // SELTAZO_UPDATE_URL points the check at another server, such as the one in stubs/update-server.
+        private readonly string VersionCheckUrl  = Environment.GetEnvironmentVariable("SELTAZO_UPDATE_URL") ?? "https://updates.example/version.json";
         private bool   showUpdateModal   = false;
         private bool   updateChecked     = false;
 

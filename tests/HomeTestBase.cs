@@ -19,6 +19,8 @@ public abstract class HomeTestBase : BunitContext
     protected HomeTestBase()
     {
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Dir);
+        // A closed port on this machine: the update check fails at once unless a test serves it.
+        Environment.SetEnvironmentVariable("SELTAZO_UPDATE_URL", "http://127.0.0.1:9/version.json");
         Services.AddSingleton<SteamGridDbClient>();
         Services.AddSingleton<AppDb>();
         JSInterop.Mode = JSRuntimeMode.Loose;
