@@ -469,8 +469,28 @@ public partial class Home
         }
     }
 
-    protected override void OnInitialized()
+    protected override async Task OnInitializedAsync()
     {
+        var prefs = Microsoft.Maui.Storage.Preferences.Default;
+        try { CustomBackground = await Microsoft.Maui.Storage.SecureStorage.Default.GetAsync(PrefKeyCustomBg) ?? CustomBackground; } catch { }
+        CustomVideoBackground = prefs.Get(PrefKeyCustomVideoBg, CustomVideoBackground);
+        UseVideoOnLaunchpad   = prefs.Get(PrefKeyVideoOnLaunchpad, UseVideoOnLaunchpad);
+        ShowBanner            = prefs.Get(PrefKeyBannerShow, ShowBanner);
+        BannerMode            = prefs.Get(PrefKeyBannerMode, BannerMode);
+        BannerImage           = prefs.Get(PrefKeyBannerImage, BannerImage);
+        SoundsEnabled         = prefs.Get(PrefKeySounds, SoundsEnabled);
+        SkipBootEnabled       = prefs.Get(PrefKeySkipBoot, SkipBootEnabled);
+        auraHex               = prefs.Get(PrefKeyAuraHex, auraHex);
+        ApplyAuraHex(auraHex);
+        AuraOpacity           = prefs.Get(PrefKeyAuraOpacity, AuraOpacity);
+        HoverBrightenStrength = prefs.Get(PrefKeyHoverBright, HoverBrightenStrength);
+        DockAppsFirst         = prefs.Get(PrefKeyDockOrder, DockAppsFirst);
+        SetDockTab(DockAppsFirst ? "apps" : "favorites");
+        DockFavLimit          = prefs.Get(PrefKeyDockFavLimit, DockFavLimit);
+        DockAppLimit          = prefs.Get(PrefKeyDockAppLimit, DockAppLimit);
+        ShowTicker            = prefs.Get(PrefKeyShowTicker, ShowTicker);
+        appDataMovePath       = ReadConfigTarget();
+
         clockTimer = new System.Timers.Timer(1000);
         clockTimer.Elapsed += (_, _) => InvokeAsync(() => { TickClock(); StateHasChanged(); });
         clockTimer.Start();
@@ -480,6 +500,11 @@ public partial class Home
     {
         if (!firstRender) return;
         _ = CheckForUpdateAsync();
+        if (!string.IsNullOrWhiteSpace(CustomVideoBackground))
+        {
+            await LoadVideoBlobAsync();
+            StateHasChanged();
+        }
 
         if (bootHandled) return;
         bootHandled = true;
@@ -581,6 +606,23 @@ public partial class Home
             auraR = 0; auraG = 112; auraB = 209;
         }
     }
+    private async Task SaveSettings()
+    {
+        var prefs = Microsoft.Maui.Storage.Preferences.Default;
+        try { await Microsoft.Maui.Storage.SecureStorage.Default.SetAsync(PrefKeyCustomBg, CustomBackground ?? ""); } catch { }
+        prefs.Set(PrefKeyCustomVideoBg, CustomVideoBackground ?? "");
+        prefs.Set(PrefKeyVideoOnLaunchpad, UseVideoOnLaunchpad);
+        prefs.Set(PrefKeyBannerShow, ShowBanner);
+        prefs.Set(PrefKeyBannerMode, BannerMode);
+        prefs.Set(PrefKeyBannerImage, BannerImage);
+        prefs.Set(PrefKeySounds, SoundsEnabled);
+        prefs.Set(PrefKeySkipBoot, SkipBootEnabled);
+        prefs.Set(PrefKeyAuraHex, auraHex);
+        prefs.Set(PrefKeyAuraOpacity, AuraOpacity);
+        prefs.Set(PrefKeyHoverBright, HoverBrightenStrength);
+        PlayClickSound();
+    }
+
     private void ClearCustomBackground()
     {
         CustomBackground = null;
@@ -637,6 +679,16 @@ public partial class Home
             // Any failure returns null, the same result as a cancelled pick.
             return null;
         }
+    }
+
+    private async Task PickAppDataFolder()
+    {
+        var path = await PickFolderAsync();
+        if (string.IsNullOrWhiteSpace(path)) { appDataMoveStatus = "Cancelled."; return; }
+        appDataMovePath = path;
+        Microsoft.Maui.Storage.Preferences.Default.Set(PrefKeyAppDataPath, path);
+        // Only videos picked from now on go there; files already copied stay where they are.
+        appDataMoveStatus = "New videos are stored in " + Path.Combine(path, "Data") + ".";
     }
 
     private async Task CloseApp()

@@ -2,6 +2,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using Bunit;
+using Microsoft.Maui.Storage;
 using SeltaZo.Components.Pages;
 
 namespace SeltaZo.Tests;
@@ -14,6 +15,18 @@ public class HomeStartTests : HomeTestBase
         var cut = Render<Home>();
 
         cut.WaitForAssertion(() => Assert.Matches(@"^\d\d:\d\d", cut.Find(".gv-clock").TextContent), TimeSpan.FromSeconds(3));
+    }
+
+    [Fact]
+    public void WithoutSkipBootTheInitOverlayShowsAndGoesAway()
+    {
+        Preferences.Default.Set("gv_skipboot", false);
+
+        var cut = Render<Home>();
+
+        Assert.NotEmpty(cut.FindAll(".gv-init"));
+        Assert.Contains(JSInterop.Invocations["gvPlay"], call => Equals(call.Arguments[0], "sfx-start"));
+        cut.WaitForAssertion(() => Assert.Empty(cut.FindAll(".gv-init")), TimeSpan.FromSeconds(5));
     }
 
     [Theory]
