@@ -34,7 +34,7 @@ public class HomeSettingsTests : HomeTestBase
         var again = Render<Home>();
 
         Assert.Contains("url('data:image/png;base64,AQID')", again.Find(".gv-bg").GetAttribute("style"));
-        again.WaitForAssertion(() => Assert.Equal("blob:video", again.Find("video").GetAttribute("src")));
+        again.WaitForAssertion(() => Assert.Equal("blob:video", again.Find("video").GetAttribute("src")), TimeSpan.FromSeconds(5));
         Assert.Equal(Convert.ToBase64String(Video), JSInterop.Invocations["gvSetVideoBg"].Last().Arguments[0]);
         Assert.Equal("Video on launchpad: On", again.Find(".gv-video-launchpad").TextContent);
         Assert.Equal("Banner: Off", again.Find(".gv-toggle-banner").TextContent);

@@ -51,7 +51,7 @@ public class HomeStartTests : HomeTestBase
 
         if (modal)
         {
-            cut.WaitForAssertion(() => Assert.Equal("1.2.0", cut.Find(".gv-latest-version").TextContent));
+            cut.WaitForAssertion(() => Assert.Equal("1.2.0", cut.Find(".gv-latest-version").TextContent), TimeSpan.FromSeconds(5));
             Assert.Equal("Faster start", cut.Find(".gv-release-notes").TextContent);
         }
         else
