@@ -17,19 +17,19 @@ public class HomeSettingsTests : HomeTestBase
         Assert.Equal("Skip boot: On", cut.Find(".gv-toggle-skipboot").TextContent);
 
         Answer(WriteFile("clip.mp4", Video));
-        await cut.Find(".gv-pick-video").ClickAsync(new());
+        await Click(cut, ".gv-pick-video");
         Answer(WriteFile("small.png", [1, 2, 3]));
-        await cut.Find(".gv-pick-bg").ClickAsync(new());
+        await Click(cut, ".gv-pick-bg");
         Answer(WriteFile("logo.svg", "<svg/>"u8.ToArray()));
-        await cut.Find(".gv-pick-banner").ClickAsync(new());
+        await Click(cut, ".gv-pick-banner");
         foreach (var toggle in new[] { ".gv-video-launchpad", ".gv-toggle-banner", ".gv-toggle-sounds", ".gv-toggle-skipboot", ".gv-toggle-dock", ".gv-toggle-ticker" })
-            cut.Find(toggle).Click();
-        cut.Find(".gv-fav-limit").Change("3");
-        cut.Find(".gv-save-dock").Click();
-        cut.Find(".gv-aura-hex").Change("#ff8800");
-        cut.Find(".gv-aura-opacity").Change("40");
-        cut.Find(".gv-hover-brighten").Change("20");
-        await cut.Find(".gv-save").ClickAsync(new());
+            await Click(cut, toggle);
+        await Change(cut, ".gv-fav-limit", "3");
+        await Click(cut, ".gv-save-dock");
+        await Change(cut, ".gv-aura-hex", "#ff8800");
+        await Change(cut, ".gv-aura-opacity", "40");
+        await Change(cut, ".gv-hover-brighten", "20");
+        await Click(cut, ".gv-save");
 
         var again = Render<Home>();
 
@@ -44,7 +44,7 @@ public class HomeSettingsTests : HomeTestBase
         Assert.Contains("active", again.Find(".gv-tab-apps").ClassName);
         Assert.Equal("3", again.Find(".gv-fav-limit").GetAttribute("value"));
         Assert.NotEmpty(again.FindAll(".gv-ticker"));
-        again.Find(".gv-toggle-banner").Click();
+        await Click(again, ".gv-toggle-banner");
         Assert.StartsWith("data:image/svg+xml;base64,", again.Find(".gv-banner img").GetAttribute("src"));
     }
 
@@ -55,9 +55,9 @@ public class HomeSettingsTests : HomeTestBase
         var cut = Render<Home>();
 
         Answer(folder);
-        await cut.Find(".gv-pick-appdata").ClickAsync(new());
+        await Click(cut, ".gv-pick-appdata");
         Answer(WriteFile("clip.mp4", Video));
-        await cut.Find(".gv-pick-video").ClickAsync(new());
+        await Click(cut, ".gv-pick-video");
 
         Assert.Equal(folder, cut.Find(".gv-appdata-path").TextContent);
         Assert.Equal(Video, File.ReadAllBytes(Path.Combine(folder, "Data", "custom_bg_video.mp4")));

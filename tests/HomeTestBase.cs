@@ -1,5 +1,7 @@
 using Bunit;
+using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.DependencyInjection;
+using SeltaZo.Components.Pages;
 using SeltaZo.Data;
 using SeltaZo.Services;
 
@@ -27,6 +29,13 @@ public abstract class HomeTestBase : BunitContext
     }
 
     protected static void Answer(string line) => Console.SetIn(new StringReader(line + "\n"));
+
+    // The async forms wait for the handler and its render even when the page's own work (the
+    // update check, the clock) holds the renderer at that moment.
+    protected static Task Click(IRenderedComponent<Home> cut, string selector) => cut.Find(selector).ClickAsync(new());
+
+    protected static Task Change(IRenderedComponent<Home> cut, string selector, string value) =>
+        cut.Find(selector).ChangeAsync(new ChangeEventArgs { Value = value });
 
     protected string WriteFile(string name, byte[] bytes)
     {
