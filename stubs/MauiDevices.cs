@@ -7,6 +7,4 @@ public readonly record struct DevicePlatform(string Name)
     public static DevicePlatform macOS   { get; } = new("macOS");
     public static DevicePlatform iOS     { get; } = new("iOS");
     public static DevicePlatform Android { get; } = new("Android");
-
-    public override string ToString() => Name;
 }
