@@ -440,7 +440,7 @@ public partial class Home
             // below.
             http.Timeout = TimeSpan.FromSeconds(8);
             var json = await http.GetStringAsync(VersionCheckUrl);
-            var doc = JsonDocument.Parse(json);
+            using var doc = JsonDocument.Parse(json);
             var root = doc.RootElement;
             // "version" is required: GetProperty throws when it is absent, and no modal appears.
             // downloadUrl and releaseNotes are optional and default to "".
