@@ -88,12 +88,11 @@ namespace SeltaZo.Components.Pages
         private const double BaseTopAlpha    = 0.55;
         private const double BaseBottomAlpha = 0.88;
         /// <summary>
-        /// These duplicate CardWidth and CardGap as doubles so carousel offset math stays in
-        /// floating point; keep both pairs equal or grid and carousel positions drift apart. One
+        /// CardWidth and CardGap as doubles, so carousel offset math stays in floating point. One
         /// step is 160 + 22 = 182 px.
         /// </summary>
-        private const double CardW = 160; // px
-        private const double GapW  = 22;  // px
+        private const double CardW = CardWidth; // px
+        private const double GapW  = CardGap;   // px
 
         // ── Search ───────────────────────────────────────────────────────────
         private bool showSearch = false;
