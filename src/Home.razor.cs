@@ -217,10 +217,10 @@ namespace SeltaZo.Components.Pages
         private const string PrefKeyCustomBg     = "gv_custom_bg";
         private const string PrefKeyLaunchpadMode = "gv_use_launchpad";
         private const string PrefKeyAppsBg       = "gv_apps_bg";
-/// <summary>
-/// The apps background holds either a preset name such as "grad1" or, together with this path key,
-/// a custom image.
-/// </summary>
-private const string PrefKeyAppsBgPath   = "gv_apps_bg_path";
+        /// <summary>
+        /// The apps background holds either a preset name such as "grad1" or, together with this
+        /// path key, a custom image.
+        /// </summary>
+        private const string PrefKeyAppsBgPath   = "gv_apps_bg_path";
     }
 }
