@@ -14,7 +14,6 @@ using SeltaZo.Models;
 using SeltaZo.Services;
 using SeltaZo.Data;
 
-#nullable enable
 namespace SeltaZo.Components.Pages;
 
 public partial class Home

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using SeltaZo.Components.Layout;
 
-#nullable enable
 namespace SeltaZo.Components.Pages;
 
 /// <summary>
